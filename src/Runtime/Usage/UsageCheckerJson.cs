@@ -1,0 +1,19 @@
+using System.Diagnostics;
+using SeltaVel.Core.JsonPlus;
+using Newtonsoft.Json;
+
+namespace SeltaVel.Localisation.Runtime.Usage
+{
+    public class UsageCheckerJson : UsageBase
+    {
+        protected override void Perform()
+        {
+            foreach (var path in UsedTags)
+            {
+                // Opens every recorded file with the system's default program, one process per
+                // tag.
+                Process.Start(path.Value.FileUsed.FullName);
+            }
+        }
+    }
+}
