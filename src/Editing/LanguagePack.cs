@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using SeltaVel.Core.Constants;
-using SeltaVel.Core.Constants.Paths;
-using SeltaVel.Core.Constants.Paths.OutputPaths;
 using SeltaVel.Core.JsonPlus;
 using SeltaVel.Core.Logger;
 using SeltaVel.Localisation.Runtime.FileManagers.Files;

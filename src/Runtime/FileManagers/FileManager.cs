@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using SeltaVel.Core.Logger;
 using SeltaVel.Core.Threading;
-using SeltaVel.Localisation.Runtime.FileManagers.Checking;
 using SeltaVel.Localisation.Runtime.FileManagers.Files;
 using Debug = UnityEngine.Debug;
 

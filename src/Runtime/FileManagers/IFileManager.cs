@@ -1,5 +1,4 @@
 using SeltaVel.Localisation.Runtime.FileManagers.Files;
-using SeltaVel.Localisation.Runtime.FileManagers.Prefabbed;
 
 namespace SeltaVel.Localisation.Runtime.FileManagers
 {

@@ -12,7 +12,7 @@ namespace SeltaVel.Localisation.Runtime.Usage
             {
                 // Opens every recorded file with the system's default program, one process per
                 // tag.
-                Process.Start(path.Value.FileUsed.FullName);
+                Process.Start(new ProcessStartInfo(path.Value.FileUsed.FullName) {UseShellExecute = true});
             }
         }
     }

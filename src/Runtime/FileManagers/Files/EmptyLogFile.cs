@@ -1,6 +1,5 @@
 using System.IO;
 using SeltaVel.Core.JsonPlus;
-using SeltaVel.Localisation.Runtime.FileManagers.Checking;
 using Newtonsoft.Json;
 
 

@@ -1,11 +1,8 @@
 using System;
 using SeltaVel.Core.Constants;
-using SeltaVel.Core.Constants.Paths;
-using SeltaVel.Core.Helpers;
 using SeltaVel.Core.JsonPlus;
 using SeltaVel.Core.Logger;
 using SeltaVel.Core.Threading.Callbacks;
-using SeltaVel.Core.Threading.Completions;
 using SeltaVel.Core.Timing;
 using SeltaVel.Localisation.Editing;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@ using System.Text;
 using SeltaVel.Core.JsonPlus;
 using SeltaVel.Core.Logger;
 using SeltaVel.Core.Threading.Callbacks;
-using SeltaVel.Core.Threading.Completions;
 using SeltaVel.Core.Timing;
 using Newtonsoft.Json;
 

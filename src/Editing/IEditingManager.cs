@@ -1,0 +1,9 @@
+namespace SeltaVel.Localisation.Editing
+{
+    /// <summary>
+    /// The editing tools' view of the language database.
+    /// </summary>
+    public interface IEditingManager
+    {
+    }
+}
