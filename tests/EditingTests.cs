@@ -85,7 +85,9 @@ namespace SeltaVel.Localisation.Tests
             Assert.True(manager.DoesPackExist("NEW"));
 
             var a = manager.GetPackForTag("A");
+            Assert.Same(a, manager.GetPackForTag(" A "));
             var english = a.GetEnglish();
+            Assert.Same(english.Items["HELLO"], english.GetItem(" HELLO "));
             var german = a.GetLanguageFile(Language.DE);
             Assert.Equal(2, a.DoesLanguageNeedUpdating(Language.DE));
             Assert.True(german.NeedsTranslation(english.Items["HELLO"]));

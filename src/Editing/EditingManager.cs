@@ -80,8 +80,8 @@ namespace SeltaVel.Localisation.Editing
         /// <returns></returns>
         public LanguagePack GetPackForTag(string tag)
         {
-            // Unknown tags create a new pack for the trimmed tag, not on disk until a file is
-            // saved; blank tags return null.
+            // Unknown tags create a new pack for the trimmed tag, or give the pack already under
+            // it, not on disk until a file is saved; blank tags return null.
             if (!AllTagPacks.TryGetValue(tag, out LanguagePack pack))
             {
                 if (string.IsNullOrEmpty(tag))
@@ -98,8 +98,12 @@ namespace SeltaVel.Localisation.Editing
                     tag = tag.Trim();
                 }
 
-                pack = new LanguagePack(new DirectoryInfo(Path.Combine(_localisationPath.FullName, tag)));
-                AllTagPacks.Add(tag, pack);
+                // The trimmed tag may already be loaded.
+                if (!AllTagPacks.TryGetValue(tag, out pack))
+                {
+                    pack = new LanguagePack(new DirectoryInfo(Path.Combine(_localisationPath.FullName, tag)));
+                    AllTagPacks.Add(tag, pack);
+                }
             }
 
             pack.Tag = tag;

@@ -102,8 +102,8 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
         }
 
         /// <summary>
-        /// Missing keys create a new empty item under the trimmed key; null, empty or whitespace
-        /// keys return null without adding anything.
+        /// Missing keys give the item under the trimmed key, made empty if there is none; empty or
+        /// whitespace keys return null without adding anything.
         /// </summary>
         public Item GetItem(string key)
         {
@@ -124,8 +124,12 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
                     key = key.Trim();
                 }
 
-                item = new Item();
-                Items.Add(key, item);
+                // The trimmed key may already exist.
+                if (!Items.TryGetValue(key, out item))
+                {
+                    item = new Item();
+                    Items.Add(key, item);
+                }
             }
 
             item.Key = key;
