@@ -69,6 +69,11 @@ namespace SeltaVel.Localisation.Tests
             Assert.Contains("not configured when language set", error.ToString());
 
             Loc.DontConfigure();
+            Assert.True(Loc.SetLanguage(Language.DE));
+            Assert.Equal("!!", Loc.GetFile("UI").Get("HELLO", ""));
+
+            Loc.Configure(new DirectoryInfo(Path.Combine(_db.Dir.FullName, "MISSING")));
+            Assert.True(Loc.SetLanguage(Language.DE));
             Assert.Equal("!!", Loc.GetFile("UI").Get("HELLO", ""));
         }
 

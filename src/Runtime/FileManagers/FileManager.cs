@@ -76,8 +76,8 @@ namespace SeltaVel.Localisation.Runtime.FileManagers
                 _languageSetLast = newLanguage;
 
                 // Reads folders again from disk, but folders made after construction have no entry
-                // in AllFiles, so OpenFileTask skips them.
-                var folders = _localisationPath.GetDirectories();
+                // in AllFiles, so OpenFileTask skips them; with no folder there is nothing to load.
+                var folders = _localisationPath?.Exists == true ? _localisationPath.GetDirectories() : new DirectoryInfo[0];
                 var taskList = new List<Task>();
 
                 foreach (var folder in folders)
