@@ -47,6 +47,7 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
         public Dictionary<string, string> TextDictionary = new Dictionary<string, string>();
 
         private System.IO.FileSystemWatcher _watcher=null;
+        private readonly object _loadLock = new object();
 
         public LocFile(string tag)
         {
@@ -117,11 +118,18 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
                 try
                 {
                     // Reload writes over existing keys but never removes keys dropped from the
-                    // file.
+                    // file. It fills a copy and swaps it in, so lookups on other threads never
+                    // read a dictionary while the watcher thread writes it.
                     var languageFile = Core.JsonPlus.Helper.Convert<LanguageFile>(file.FullName);
-                    foreach (var keyPair in languageFile.Items)
+                    lock (_loadLock)
                     {
-                        TextDictionary[keyPair.Key] = keyPair.Value.t;
+                        var text = new Dictionary<string, string>(TextDictionary);
+                        foreach (var keyPair in languageFile.Items)
+                        {
+                            text[keyPair.Key] = keyPair.Value.t;
+                        }
+
+                        TextDictionary = text;
                     }
                 }
                 catch (ArgumentException e)
