@@ -116,19 +116,19 @@ namespace SeltaVel.Localisation
 
             if (str[0] == '#' && str[1] == '#' && str[2] == '#')
             {
-                var finds = str.IndexOf('.');
+                var dot = str.IndexOf('.');
             
                 // Rejects a missing dot, a dot at the end (empty key) and a dot straight after
                 // '###' (empty tag).
-                if (finds == -1 || finds == count - 1 || finds == 3)
+                if (dot == -1 || dot == count - 1 || dot == 3)
                 {
                     tag = null;
                     key = null;
                     return false;
                 }
 
-                tag = str.Substring(3, finds -3);
-                key = str.Substring(finds +1, count - finds - 1);
+                tag = str.Substring(3, dot -3);
+                key = str.Substring(dot +1, count - dot - 1);
                 return true;            
             }
         

@@ -129,7 +129,7 @@ namespace SeltaVel.Localisation.Editing
 
             foreach (var pack in AllTagPacks.Values)
             {
-                LanguageFile eng = null;
+                LanguageFile languageFile = null;
                 bool modified = false;
 
                 var english = pack.GetEnglish();
@@ -138,16 +138,16 @@ namespace SeltaVel.Localisation.Editing
                 {
                     if (item.t == englishText)
                     {
-                        if (eng == null)
+                        if (languageFile == null)
                         {
                             // The language file is fetched only when a match exists, so only packs
                             // with changes are saved.
-                            eng = pack.GetLanguageFile(localLanguage);
+                            languageFile = pack.GetLanguageFile(localLanguage);
                         }
 
-                        if (eng != null)
+                        if (languageFile != null)
                         {
-                            var languageItem = eng.GetItem(item.Key);
+                            var languageItem = languageFile.GetItem(item.Key);
                             if (languageItem != null)
                             {
                                 // Only fills blank entries; existing translations are never
@@ -165,9 +165,9 @@ namespace SeltaVel.Localisation.Editing
                     }
                 }
 
-                if (eng != null && modified)
+                if (languageFile != null && modified)
                 {
-                    eng.Save();
+                    languageFile.Save();
                 }
             }
         }

@@ -10,17 +10,17 @@ namespace SeltaVel.Localisation.Glossaries
         /// </summary>
         public static Glossary ReadGlossary(Language language)
         {
-            var constant = Core.Constants.Get.PermanentPaths.StreamingMisc().Append("Glossary/");
+            var folder = Core.Constants.Get.PermanentPaths.StreamingMisc().Append("Glossary/");
 
-            System.IO.Directory.CreateDirectory(constant.ToString());
+            System.IO.Directory.CreateDirectory(folder.ToString());
 
-            var b=constant.Append(language.ToString()).Append(".json").ToString();
+            var path=folder.Append(language.ToString()).Append(".json").ToString();
 
-            if (System.IO.File.Exists(b))
+            if (System.IO.File.Exists(path))
             {
                 try
                 {
-                    return Core.JsonPlus.Helper.Convert<Glossary>(b);
+                    return Core.JsonPlus.Helper.Convert<Glossary>(path);
                 }
                 catch (System.Exception e)
                 {
@@ -43,13 +43,13 @@ namespace SeltaVel.Localisation.Glossaries
         /// </summary>
         public void SaveGlossary(Language language, Glossary glossary)
         {
-            var constant = Core.Constants.Get.PermanentPaths.StreamingMisc().Append("Glossary/");
+            var folder = Core.Constants.Get.PermanentPaths.StreamingMisc().Append("Glossary/");
 
-            System.IO.Directory.CreateDirectory(constant.ToString());
+            System.IO.Directory.CreateDirectory(folder.ToString());
 
-            var b = constant.Append(language.ToString()).Append(".json").ToString();
+            var path = folder.Append(language.ToString()).Append(".json").ToString();
 
-            Core.JsonPlus.Helper.Write(b,glossary);
+            Core.JsonPlus.Helper.Write(path,glossary);
 
         }
 

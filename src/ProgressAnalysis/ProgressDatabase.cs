@@ -60,23 +60,23 @@ namespace SeltaVel.Localisation.ProgressAnalysis
                 var manager = new EditingManager(localisationDatabase);
 
 
-                foreach (var tag in manager.AllTagPacks.Values)
+                foreach (var pack in manager.AllTagPacks.Values)
                 {
-                    foreach (var lf in tag.Pack.Values)
+                    foreach (var lf in pack.Pack.Values)
                     {
                         // Keys counted are only those with non-blank text.
-                        int i = lf.Items.Values.Count(t => !string.IsNullOrEmpty(t.t) && !String.IsNullOrWhiteSpace(t.t));
+                        int keys = lf.Items.Values.Count(t => !string.IsNullOrEmpty(t.t) && !String.IsNullOrWhiteSpace(t.t));
                         if (lf.Language == Language.EN)
                         {
                             // English alone is split by source; other languages give just a total.
                             lf.WordCountType(out var json, out var source, out var manual);
 
                             
-                            e.AddStats(lf.Language, i, manual,source, json);
+                            e.AddStats(lf.Language, keys, manual,source, json);
                         }
                         else
                         {
-                            e.AddStats(lf.Language, i, lf.WordCount);
+                            e.AddStats(lf.Language, keys, lf.WordCount);
                         }
                         
                     }
@@ -109,23 +109,23 @@ namespace SeltaVel.Localisation.ProgressAnalysis
                 var manager = new EditingManager(localisationDatabase);
 
 
-                foreach (var tag in manager.AllTagPacks.Values)
+                foreach (var pack in manager.AllTagPacks.Values)
                 {
-                    if (checkTag(tag))
+                    if (checkTag(pack))
                     {
-                        foreach (var lf in tag.Pack.Values)
+                        foreach (var lf in pack.Pack.Values)
                         {
-                            int i = lf.Items.Values.Count(t => !string.IsNullOrEmpty(t.t) && !String.IsNullOrWhiteSpace(t.t));
+                            int keys = lf.Items.Values.Count(t => !string.IsNullOrEmpty(t.t) && !String.IsNullOrWhiteSpace(t.t));
                             if (lf.Language == Language.EN)
                             {
                                 lf.WordCountType(out var json, out var source, out var manual);
 
 
-                                e.AddStats(lf.Language, i, manual, source, json);
+                                e.AddStats(lf.Language, keys, manual, source, json);
                             }
                             else
                             {
-                                e.AddStats(lf.Language, i, lf.WordCount);
+                                e.AddStats(lf.Language, keys, lf.WordCount);
                             }
 
                         }

@@ -38,25 +38,25 @@ namespace SeltaVel.Localisation.Widgets
                 for (var i = 0; i < list.Length; i++)
                 {
                     var item = list[i].Replace("{", "");
-                    var streamed = item.Split(':');
+                    var parts = item.Split(':');
 
-                    if (!int.TryParse(streamed[0], out _))
+                    if (!int.TryParse(parts[0], out _))
                     {
                         error = "Cannot parse " + list[i] +" as an integer";
                         return false;
                     }
 
-                    if (streamed.Length == 2)
+                    if (parts.Length == 2)
                     {
                         try
                         {
                             // Formats a sample double, only to see whether the format string
                             // throws; the result is not used.
-                            var stross = 123.456.ToString(streamed[1]);
+                            _ = 123.456.ToString(parts[1]);
                         }
                         catch (System.Exception)
                         {
-                            error = "Formatting code (" + streamed[1] + ") does not work";
+                            error = "Formatting code (" + parts[1] + ") does not work";
                             return false;
                         }
                     }

@@ -31,10 +31,10 @@ namespace SeltaVel.Localisation.Runtime.FileManagers
                 var sw = Stopwatch.StartNew();
                 var list = _localisationPath.GetDirectories();
 
-                foreach (var taskFolder in list)
+                foreach (var tagFolder in list)
                 {
                     // Each subfolder name is a tag, and the tag is the key into AllFiles.
-                    var key = taskFolder.Name;
+                    var key = tagFolder.Name;
                     var file = new LocFile(key);
 
                     AllFiles.Add(key, file);

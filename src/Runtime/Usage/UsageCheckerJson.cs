@@ -8,11 +8,11 @@ namespace SeltaVel.Localisation.Runtime.Usage
     {
         protected override void Perform()
         {
-            foreach (var path in UsedTags)
+            foreach (var usage in UsedTags)
             {
                 // Opens every recorded file with the system's default program, one process per
                 // tag.
-                Process.Start(new ProcessStartInfo(path.Value.FileUsed.FullName) {UseShellExecute = true});
+                Process.Start(new ProcessStartInfo(usage.Value.FileUsed.FullName) {UseShellExecute = true});
             }
         }
     }

@@ -139,9 +139,9 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
         public void Save(bool saveEvenIfEmpty = false)
         {
             // Copied to an array so items can be removed while looping.
-            var scam = Items.ToArray();
+            var snapshot = Items.ToArray();
 
-            foreach (var item in scam)
+            foreach (var item in snapshot)
             {
                 // Drops items without a key or with blank text before writing, so empty
                 // placeholders never reach disk.
@@ -180,9 +180,9 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
             foreach (var englishItem in eng.Items)
             {
                 // Counts English keys that have no entry here at the same or a newer version.
-                var all = Items.FirstOrDefault(t => t.Key == englishItem.Key && t.Value.v >= englishItem.Value.v);
+                var match = Items.FirstOrDefault(t => t.Key == englishItem.Key && t.Value.v >= englishItem.Value.v);
 
-                if (all.Value == null)
+                if (match.Value == null)
                 {
                     outOfDate++;
                 }
@@ -196,14 +196,14 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
         /// </summary>
         public bool NeedsTranslation(Item englishItem)
         {
-            var all = Items.FirstOrDefault(t => t.Key == englishItem.Key && t.Value.v >= englishItem.v);
+            var match = Items.FirstOrDefault(t => t.Key == englishItem.Key && t.Value.v >= englishItem.v);
 
-            if (all.Value == null)
+            if (match.Value == null)
             {
                 return true;
             }
 
-            if (String.IsNullOrEmpty(all.Value.t) || string.IsNullOrWhiteSpace(all.Value.t))
+            if (String.IsNullOrEmpty(match.Value.t) || string.IsNullOrWhiteSpace(match.Value.t))
             {
                 return true;
             }
@@ -216,11 +216,11 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
         /// </summary>
         public void RemoveAll(Source type)
         {
-            var todo = Items.Where(t => t.Value.s != type || t.Value.TouchedInThisSession).ToList();
+            var kept = Items.Where(t => t.Value.s != type || t.Value.TouchedInThisSession).ToList();
 
             Items = new Dictionary<string, Item>();
 
-            foreach (var item in todo)
+            foreach (var item in kept)
             {
                 Items.Add(item.Key,item.Value);
             }
