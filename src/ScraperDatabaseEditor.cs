@@ -86,9 +86,7 @@ namespace SeltaVel.Localisation
             {
                 var language = languagePack.GetEnglish();
                 // A missing key is not an error; the save below still runs when requested.
-                var gotit = language.DoesKeyExist(key);
-
-                if (gotit )
+                if (language.DoesKeyExist(key))
                 {
                     var item = language.Items[key];
 

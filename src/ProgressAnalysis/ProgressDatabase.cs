@@ -26,8 +26,6 @@ namespace SeltaVel.Localisation.ProgressAnalysis
         {
             lock (LOCK)
             {
-                var directoryName = Path.GetDirectoryName(file.FullName);
-
                 _file = file;
                 if (_file.Exists)
                 {

@@ -105,8 +105,7 @@ namespace SeltaVel.Localisation.Runtime.FileManagers.Files
             }
             else if (language == Language.KR)
             {
-                int kr = WordCountCalculation(t);
-                return kr;
+                return WordCountCalculation(t);
             }
             else
             {
