@@ -17,7 +17,7 @@ namespace SeltaVel.Localisation.Widgets
         {
             _name = new LocalString(tagAndKey);
             // The tip key is the name key plus "_tip".
-            _description = new LocalString(tagAndKey + "_tip" );
+            _description = new LocalString(tagAndKey + LocalString.TAG_AND_KEY_TIP);
         }
     }
 }

@@ -23,14 +23,13 @@ namespace SeltaVel.Localisation.Widgets
         public LocalSliderScrapedAttribute(uint index, string tagAndkey, string name, string description, float min, float max, float increment) : base(index, name, description, min, max, increment)
         {
             _name = new LocalString(tagAndkey);
-            // Matches LocalString.TAG_AND_KEY_TIP; both have to change together.
-            _description = new LocalString(tagAndkey + "_tip" );
+            _description = new LocalString(tagAndkey + LocalString.TAG_AND_KEY_TIP);
         }
     
         public LocalSliderScrapedAttribute(uint index, string tagAndkey, string name, string description, float min, float max, float increment, float middle) : base(index, name, description, min, max, increment, middle)
         {
             _name = new LocalString(tagAndkey);
-            _description = new LocalString(tagAndkey + "_tip" );
+            _description = new LocalString(tagAndkey + LocalString.TAG_AND_KEY_TIP);
         }
     }
 
@@ -48,14 +47,14 @@ namespace SeltaVel.Localisation.Widgets
         public LocalIntSliderScrapedAttribute(uint index, string tagAndkey, string name, string description, int min, int max, int increment = 1) : base(index, name, description, min, max, increment)
         {
             _name = new LocalString(tagAndkey);
-            _description = new LocalString(tagAndkey + "_tip" );
+            _description = new LocalString(tagAndkey + LocalString.TAG_AND_KEY_TIP);
         }
     
         public LocalIntSliderScrapedAttribute(uint index, string tagAndkey, string name, string description, int min, int max, int increment, int middle) : base(index, name, description, min, max, increment, middle)
         {
             // Same keys as the other constructor; only the slider middle value differs.
             _name = new LocalString(tagAndkey);
-            _description = new LocalString(tagAndkey + "_tip" );
+            _description = new LocalString(tagAndkey + LocalString.TAG_AND_KEY_TIP);
         }
     }
 }
